@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+namespace Solitaire
+{
+    /// <summary>
+    /// Puts the localized text for Key into a TMP label on Start.
+    /// </summary>
+    [System.Serializable]
+    public class LocalizationModule : MonoBehaviour
+    {
+        [SerializeField]
+        private string key;
+        [SerializeField]
+        private TMP_Text localizableText;
+        [SerializeField]
+        private bool toLower;
+
+        #region Getters & Setters
+
+        public string Key { get => key; set => key = value;  }
+        public TMP_Text LocalizableText { get => localizableText; set => localizableText = value; }
+        public bool ToLowe { get => toLower; set => toLower = value; }
+
+        #endregion
+
+        private void Start()
+        {
+            LocalizeText();
+        }
+
+        public void LocalizeText()
+        {
+            // Unknown keys come back as the key itself.
+            string tempString = Localizator.GetText(Key);
+            if(ToLowe == true)
+            {
+                // The flag is named for lowercase, but the text is converted to upper case.
+                tempString = tempString.ToUpper();
+            }
+            if (localizableText != null)
+            {
+                localizableText.SetText(tempString);
+            }
+        }
+    }
+}
