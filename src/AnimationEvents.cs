@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Spine;
-using Spine.Unity;
 using UnityEngine.Events;
 
 namespace Solitaire
