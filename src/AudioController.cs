@@ -175,12 +175,12 @@ namespace Solitaire
         }
 
         /// <summary>
-        /// Range(1, 4) yields 1..3, so case 4 is never taken. Index 0 of Tracks is skipped. When
-        /// the pick repeats the current track, it draws again recursively.
+        /// Range(1, 5) yields 1..4, the gameplay tracks. Index 0 of Tracks is skipped. When the
+        /// pick repeats the current track, it draws again recursively.
         /// </summary>
         private void PlayGameplayTracks()
         {
-            int randomTrack = Random.Range(1, 4);
+            int randomTrack = Random.Range(1, 5);
             if (CurrentTrack.Key != Tracks[randomTrack].Key)
             {
                 switch (randomTrack)
