@@ -78,6 +78,11 @@ namespace Solitaire
 			Instance = this;
 		}
 
+		private void Start()
+		{
+			InitializeObjectives();
+		}
+
 		/// <summary>
 		/// Re-evaluates every objective against the current profile, then starts the first queued
 		/// animation or a tutorial page.
