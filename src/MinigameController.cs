@@ -276,6 +276,7 @@ namespace Solitaire
         {
             AudioController.Instance.PlaySound(AudioKey.Click3);
             ProfilesController.Instance.CurrentProfile.MusicVolumeValue = value;
+            AudioController.Instance.Refresh();
             ProfilesController.Instance.SaveProfilesData();
         }
 
@@ -288,13 +289,13 @@ namespace Solitaire
 
         /// <summary>
         /// Flips the fullscreen mode at a fixed 1366x768. The switch is applied later by Unity, so
-        /// Screen.fullScreen read right after may still hold the old state when it is saved.
+        /// Screen.fullScreen still holds the old state here, and the state saved is its opposite.
         /// </summary>
         public void FullscreenValueChange()
         {
             Screen.SetResolution(1366, 768, !Screen.fullScreen);
             AudioController.Instance.PlaySound(AudioKey.Click1);
-            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = Screen.fullScreen;
+            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = !Screen.fullScreen;
             ProfilesController.Instance.SaveProfilesData();
         }
 

@@ -32,6 +32,13 @@ namespace Solitaire.Tests
             Assert.True(Host.RunUntil(() => ScenesController.GetActiveSceneName() == Scenes.Title));
         }
 
+        protected static GameObject Hidden(string name, GameObject parent)
+        {
+            GameObject gameObject = new GameObject(name, parent);
+            gameObject.SetActive(false);
+            return gameObject;
+        }
+
         /// <summary>
         /// Loads the scene and runs the frame that makes it active.
         /// </summary>

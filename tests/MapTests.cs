@@ -50,13 +50,6 @@ namespace Solitaire.Tests
             }
         }
 
-        private static GameObject Hidden(string name, GameObject parent)
-        {
-            GameObject gameObject = new GameObject(name, parent);
-            gameObject.SetActive(false);
-            return gameObject;
-        }
-
         /// <summary>
         /// An objective marker; the conditions are inspector values that have no public setter.
         /// </summary>
