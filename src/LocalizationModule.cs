@@ -36,8 +36,7 @@ namespace Solitaire
             string tempString = Localizator.GetText(Key);
             if(ToLowe == true)
             {
-                // The flag is named for lowercase, but the text is converted to upper case.
-                tempString = tempString.ToUpper();
+                tempString = tempString.ToLower();
             }
             if (localizableText != null)
             {
