@@ -174,8 +174,6 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
 
-        public Transform GetChild(int index) => children[index];
-
         public void SetAsFirstSibling()
         {
             parent?.children.Remove(this);

@@ -84,13 +84,13 @@ namespace UnityEngine
     {
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/');
         public static string persistentDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Solitaire");
-        public static string productName { get; set; } = "Solitaire";
+        public static string productName { get; } = "Solitaire";
     }
 
     /// <summary>Reads dataPath/Resources: an .xml file is a TextAsset, a .png a Sprite or Texture2D.</summary>
     public static class Resources
     {
-        public static Object Load(string path) => Load(path, typeof(TextAsset)) ?? Load(path, typeof(Texture2D));
+        public static Object Load(string path) => Load(path, typeof(TextAsset));
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
