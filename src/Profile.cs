@@ -145,11 +145,15 @@ namespace Solitaire
 
         public void SetCompliteStatusMiniGameWithIndex(int index)
         {
-            if (GetWithId(MiniGames, index) == null)
+            AchievedObject miniGame = GetWithId(MiniGames, index);
+            if (miniGame == null)
             {
                 MiniGames.Add(new AchievedObject(index, true));
             }
-            GetWithId(MiniGames, index).Achieved = true;
+            else
+            {
+                miniGame.Achieved = true;
+            }
         }
 
         private static AchievedObject GetWithId(List<AchievedObject> list, int id)
