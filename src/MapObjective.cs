@@ -409,9 +409,9 @@ namespace Solitaire
 					// others.
 					if (!ObjectiveAchievedEventState.Achieved)
 					{
-						// A sprite named "Transparency Pixel" counts as having no artwork, so the
-						// achieved event runs instead of Appearance.
-						if (MainObject.GetComponent<Image>().sprite.name != "Transparency Pixel")
+						// No sprite, or one named "Transparency Pixel", counts as having no artwork, so
+						// the achieved event runs instead of Appearance.
+						if (MainObject.GetComponent<Image>().sprite != null && MainObject.GetComponent<Image>().sprite.name != "Transparency Pixel")
 						{
 							CurrentObjectiveEvent = new UnityEvent();
 							CurrentObjectiveEvent.AddListener(() =>

@@ -212,7 +212,7 @@ namespace Solitaire.Tests
         public void ObjectiveConditionsShowHideAndQueue()
         {
             Profile.GetObjectiveWithId(10).Achieved = true;
-            foreach (int achieved in new[] { 6, 7, 8 })
+            foreach (int achieved in new[] { 6, 7, 8, 12 })
             {
                 Profile.GetObjectiveWithId(achieved).Achieved = true;
             }
@@ -226,9 +226,11 @@ namespace Solitaire.Tests
             MapObjective achievedBlocked = Objective(8, 1, 0, 10);
             MapObjective prerequisiteOnly = Objective(9, 1, 10);
             MapObjective noArt = Objective(10, 1, 0, 11, null);
-            bool transparentAchieved = false, noArtAchieved = false;
+            MapObjective achievedNoArt = Objective(12, art: null);
+            bool transparentAchieved = false, noArtAchieved = false, achievedNoArtRan = false;
             transparent.ObjectiveAchievedEvent.AddListener(() => transparentAchieved = true);
             noArt.ObjectiveAchievedEvent.AddListener(() => noArtAchieved = true);
+            achievedNoArt.ObjectiveAchievedEvent.AddListener(() => achievedNoArtRan = true);
             Open();
 
             foreach (MapObjective hidden in new[] { levelNotReached, blocked, prerequisiteMissing, blockedOnly, achievedBlocked })
@@ -240,7 +242,7 @@ namespace Solitaire.Tests
             Assert.True(withArt.MainObject.activeInHierarchy);
             Assert.False(withArt.ObjectiveButtonObject.activeSelf);
             Assert.Equal("State 1", open.ObjectiveButtonObject.GetComponent<Image>().sprite.name);
-            Assert.Equal(new List<MapObjective> { withArt, transparent, prerequisiteOnly, noArt }, map.ObjectivesQueue);
+            Assert.Equal(new List<MapObjective> { withArt, transparent, prerequisiteOnly, noArt, achievedNoArt }, map.ObjectivesQueue);
 
             map.AvailableNextObjective();
             Assert.Equal("Appearance", withArt.GetComponent<Animator>().playedState);
@@ -249,6 +251,8 @@ namespace Solitaire.Tests
             map.AvailableNextObjective();
             map.AvailableNextObjective();
             Assert.True(noArtAchieved);
+            map.AvailableNextObjective();
+            Assert.True(achievedNoArtRan);
         }
 
         [Fact]
