@@ -142,17 +142,23 @@ namespace Solitaire
         }
 
         /// <summary>
-        /// Animates the piece home and counts it as placed, without the snap checks.
+        /// Animates the piece home and counts it as placed, without the snap checks. A piece
+        /// dropped home on the way was counted then.
         /// </summary>
         public void MoveToBasePosition()
         {
             if (IsReady == false)
             {
-                // Stopping by name only affects coroutines started by name; these are started by
-                // reference.
-                StopCoroutine("MoveTo");
-                StopCoroutine("MoveToForTime");
-                StartCoroutine(MoveToForTime(BasePosition, 1.0f , false ,() => { MinigameController.Instance.IncreaseReadyPuzzle(); }));
+                StopAllCoroutines();
+                StartCoroutine(MoveToForTime(BasePosition, 1.0f , false ,() =>
+                {
+                    if (!IsReady)
+                    {
+                        IsReady = true;
+                        transform.GetComponent<PolygonCollider2D>().enabled = false;
+                        MinigameController.Instance.IncreaseReadyPuzzle();
+                    }
+                }));
             }
         }
 
@@ -161,8 +167,7 @@ namespace Solitaire
         /// </summary>
         public void MoveForTime(Vector3 position, float time, bool force = false, UnityAction finishMoveAction = null)
         {
-            StopCoroutine("MoveTo");
-            StopCoroutine("MoveToForTime");
+            StopAllCoroutines();
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, position.z);
             StartCoroutine(MoveToForTime(position, time, force, finishMoveAction));
         }

@@ -136,10 +136,15 @@ namespace Solitaire.Tests
             Assert.Equal(new Vector3(683f, -384f), far.transform.localPosition);
             Assert.False(far.IsReady);
 
+            far.MoveForTime(new Vector3(300f, 300f), 1f);
             far.MoveToBasePosition();
             minigame.PuzzleParts[2].MoveToBasePosition();
             Assert.True(Host.RunUntil(() => minigame.PuzzlePartsReadyCount == 3));
             Assert.Equal((Vector3)far.BasePosition, far.transform.localPosition);
+            Assert.True(far.IsReady);
+            Assert.False(far.GetComponent<PolygonCollider2D>().enabled);
+            far.MoveToBasePosition();
+            Host.RunUntil(() => minigame.PuzzlePartsReadyCount > 3, maxFrames: 100);
             Assert.Equal(3, minigame.PuzzlePartsReadyCount);
             Assert.False(minigame.FinalImageObject.activeSelf);
             minigame.PuzzleParts[3].MoveToBasePosition();

@@ -142,9 +142,9 @@ namespace UnityEngine
             Host.Step(started);
         }
 
-        /// <summary>Only coroutines started by name stop; the scripts start none by name.</summary>
-        public void StopCoroutine(string methodName)
+        public void StopAllCoroutines()
         {
+            Host.Routines.RemoveAll(routine => routine.Owner == this);
         }
     }
 
