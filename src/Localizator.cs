@@ -49,10 +49,16 @@ namespace Solitaire
                 }
             }
 
-            // Renames the Windows title bar to the localized "windowname_pc"; this only works
-            // where user32 exists.
-            var windowHandl = FindWindow(null, Application.productName);
-            SetWindowText(windowHandl, GetText("windowname_pc"));
+            // Renames the Windows title bar to the localized "windowname_pc"; where user32 is
+            // missing the title stays as it is.
+            try
+            {
+                var windowHandl = FindWindow(null, Application.productName);
+                SetWindowText(windowHandl, GetText("windowname_pc"));
+            }
+            catch (DllNotFoundException)
+            {
+            }
         }
 
         public static string GetText(string key)
