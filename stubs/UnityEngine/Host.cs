@@ -120,7 +120,7 @@ namespace UnityEngine
                     behaviour.live = false;
                     Behaviours.Remove(behaviour);
                     Invokes.RemoveAll(call => call.Target == behaviour);
-                    Routines.RemoveAll(routine => routine.Owner == behaviour);
+                    behaviour.StopAllCoroutines();
                 }
             }
         }
