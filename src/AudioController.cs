@@ -75,18 +75,18 @@ namespace Solitaire
         /// Ducks the music to 30% for 2.5 seconds. TempVolume at 0 marks that no duck is active, so
         /// overlapping calls do not stack.
         /// </summary>
-        private void LoweVolume()
+        private void LowerVolume()
         {
             if(TempVolume == 0)
             {
                 TempVolume = ProfilesController.Instance.CurrentProfile.MusicVolumeValue;
                 ProfilesController.Instance.CurrentProfile.MusicVolumeValue *= 0.3f;
                 Refresh();
-                Invoke("NormolizeVolume", 2.5f);
+                Invoke("NormalizeVolume", 2.5f);
             }
         }
 
-        private void NormolizeVolume()
+        private void NormalizeVolume()
         {
             ProfilesController.Instance.CurrentProfile.MusicVolumeValue = TempVolume;
             TempVolume = 0f;
@@ -123,7 +123,7 @@ namespace Solitaire
                     {
                         if(Instance.Sounds[i].Key == AudioKey.LevelComplete || Instance.Sounds[i].Key == AudioKey.Gameover)
                         {
-                            Instance.LoweVolume();
+                            Instance.LowerVolume();
                         }
                         Instance.CurrentSound = Instance.Sounds[i];
                         Instance.CurrentSound.Source.volume = Instance.Sounds[i].Volume * ProfilesController.Instance.CurrentProfile.SoundVolumeValue;
