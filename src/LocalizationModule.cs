@@ -21,7 +21,7 @@ namespace Solitaire
 
         public string Key { get => key; set => key = value;  }
         public TMP_Text LocalizableText { get => localizableText; set => localizableText = value; }
-        public bool ToLowe { get => toLower; set => toLower = value; }
+        public bool ToLower { get => toLower; set => toLower = value; }
 
         #endregion
 
@@ -34,7 +34,7 @@ namespace Solitaire
         {
             // Unknown keys come back as the key itself.
             string tempString = Localizator.GetText(Key);
-            if(ToLowe == true)
+            if(ToLower == true)
             {
                 tempString = tempString.ToLower();
             }

@@ -14,7 +14,7 @@ namespace Solitaire.Tests
             Boot();
             LocalizationModule lowered = new GameObject("Label").AddComponent<LocalizationModule>();
             lowered.Key = "objective_1_description";
-            lowered.ToLowe = true;
+            lowered.ToLower = true;
             lowered.LocalizableText = lowered.gameObject.AddComponent<TMP_Text>();
             LocalizationModule plain = new GameObject("Label").AddComponent<LocalizationModule>();
             plain.Key = "objective_2_description";
