@@ -150,7 +150,7 @@ namespace Solitaire
 
 		public void EnableStore(bool value)
 		{
-			StoreController.Instance.EnableStoryWindow(value);
+			StoreController.Instance.EnableStoreWindow(value);
 		}
 
 		public void LoadScene(string name)

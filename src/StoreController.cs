@@ -24,7 +24,7 @@ namespace Solitaire
             Instance = this;
         }
 
-        public void EnableStoryWindow(bool value)
+        public void EnableStoreWindow(bool value)
         {
             StoreWindowObject.SetActive(value);
         }
