@@ -195,7 +195,7 @@ namespace Solitaire
                 FinalImageObject.SetActive(true);
                 FanfarObject.SetActive(true);
                 // The completion is stored under the 1-based back index.
-                ProfilesController.Instance.CurrentProfile.SetCompliteStatusMiniGameWithIndex(Game.Instance.CurrentBackSelect);
+                ProfilesController.Instance.CurrentProfile.SetCompleteStatusMiniGameWithIndex(Game.Instance.CurrentBackSelect);
             }
         }
 

@@ -143,7 +143,7 @@ namespace Solitaire
             return Currencies[Currencies.Count - 1];
         }
 
-        public void SetCompliteStatusMiniGameWithIndex(int index)
+        public void SetCompleteStatusMiniGameWithIndex(int index)
         {
             AchievedObject miniGame = GetWithId(MiniGames, index);
             if (miniGame == null)

@@ -41,7 +41,7 @@ namespace Solitaire.Tests
             Profile.SetObjectiveAvailableEventStateWithId(2, true);
             Profile.TutorialPagesOnMapStates.Add(new AchievedObject(1, true));
             Profile.GetCurrency(7).Quantity = 30;
-            Profile.SetCompliteStatusMiniGameWithIndex(1);
+            Profile.SetCompleteStatusMiniGameWithIndex(1);
             Profile.MusicVolumeValue = 0.5f;
             Profile.IsCursorEnable = true;
             ProfilesController.Instance.SaveProfilesData();
