@@ -53,8 +53,8 @@ namespace Solitaire
             // missing the title stays as it is.
             try
             {
-                var windowHandl = FindWindow(null, Application.productName);
-                SetWindowText(windowHandl, GetText("windowname_pc"));
+                var windowHandle = FindWindow(null, Application.productName);
+                SetWindowText(windowHandle, GetText("windowname_pc"));
             }
             catch (DllNotFoundException)
             {

@@ -94,7 +94,7 @@ namespace Solitaire
             IsMove = false;
             LightGameObject.SetActive(false);
 
-            NormolizaPosition();
+            NormalizePosition();
 
             // 15 units of tolerance per axis in local space. A snapped piece moves to the first
             // sibling so free pieces draw over it, and its collider is turned off so it cannot be
@@ -129,7 +129,7 @@ namespace Solitaire
         /// Clamps the local position to half the screen size in pixels, so a piece dropped off
         /// screen stays reachable. This assumes local units match pixels.
         /// </summary>
-        public void NormolizaPosition()
+        public void NormalizePosition()
         {
             if (Mathf.Abs(transform.localPosition.x) > Screen.width / 2)
             {
