@@ -141,7 +141,7 @@ namespace Solitaire
 
 			// A level is playable when its Id is at or below MaximumAvailableLevel. For example,
 			// with max 12, levels 1 to 12 are open.
-			Available = ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= Id ? true : false;
+			Available = ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= Id;
 
 			// Locked level: the closed image shows and no stars appear.
 			if (ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel < Id)

@@ -119,8 +119,7 @@ namespace Solitaire
         {    
             if(IsMove == true && Input.GetMouseButton(0) && !IsReady && !Game.Instance.AnyWindowActive)
             {
-                Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                Vector2 currentMousePosition = Camera.main.ScreenToWorldPoint(mousePos);
+                Vector2 currentMousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 transform.position = currentMousePosition + OffsetPosition;
             }
         }
@@ -180,14 +179,13 @@ namespace Solitaire
         {
             IsAvailable = false;
             Vector3 tempBasePosition = transform.localPosition;
-            Vector3 tempTargetPosition = new Vector3(position.x, position.y, position.z);
             float currentMoveTime = 0f;
 
             // Lerp clamps t at 1, so the loop reaches the exact target. A time of 0 gives NaN or
             // infinity for t.
-            while (transform.localPosition != tempTargetPosition)
+            while (transform.localPosition != position)
             {
-                transform.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, currentMoveTime / time);
+                transform.localPosition = Vector3.Lerp(tempBasePosition, position, currentMoveTime / time);
                 currentMoveTime += Time.deltaTime;
                 yield return null;
             }
